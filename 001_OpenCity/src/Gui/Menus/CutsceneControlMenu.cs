@@ -1,6 +1,5 @@
 using AwesomeEngine.Gui.Components;
 using AwesomeEngine.Gui.Menu;
-using OpenCity.Gameplay.GameModes.Cutscene;
 using UnityEngine;
 
 namespace OpenCity.Gui.Menus

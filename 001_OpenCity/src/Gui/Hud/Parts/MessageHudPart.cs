@@ -41,13 +41,14 @@ public class MessageHudPart : HudPart
 	public void StartAlphaChange(TextMesh tm, float fadeInTime, float stayTime, float fadeOutTime)
 	{
 		// Stop the old fade and reset alpha to 0 first, otherwise two coroutines would fight over
-		// the same color and the new one would start from a partly visible state.
+		// the same color and the new one would start from a partly visible state (or, after the
+		// font colour was applied, from a fully visible one).
 		if ( routinesByTextMesh.ContainsKey( tm ) )
 		{
 			IEnumerator routine = routinesByTextMesh[ tm ];
 			StopCoroutine( routine );
-			SetAlpha( tm, 0.0f );
 		}
+		SetAlpha( tm, 0.0f );
 		IEnumerator routine2 = UpdateAlpha( tm, fadeInTime, stayTime, fadeOutTime );
 		StartCoroutine( routine2 );
 		routinesByTextMesh[ tm ] = routine2;
