@@ -105,6 +105,22 @@ namespace OpenCity.Example
             return names;
         }
 
+        private static bool IsUnder(Transform transform, string name)
+        {
+            for (Transform t = transform; t != null; t = t.parent) if (t.name == name) return true;
+            return false;
+        }
+
+        /// <summary>
+        /// Loads a level and runs the frames that start it.
+        /// </summary>
+        public static void Load(string level)
+        {
+            Application.LoadLevel(level);
+            Frame();
+            Frame();
+        }
+
         public static string Screen()
         {
             StringBuilder text = new StringBuilder();
@@ -113,7 +129,9 @@ namespace OpenCity.Example
             foreach (TextMesh mesh in Object.FindObjectsOfType<TextMesh>())
             {
                 if (mesh.text.Length == 0 || mesh.color.a <= 0f) continue;
-                text.AppendLine("  " + mesh.name + ": " + mesh.text.Replace("\n", " "));
+                string label = "  " + mesh.name;
+                if (IsUnder(mesh.transform, "MessageBox")) label = "Message box";
+                text.AppendLine(label + ": " + mesh.text.Replace("\n", " "));
             }
             text.AppendLine("Tap: " + string.Join(", ", TappableControls()));
             return text.ToString();

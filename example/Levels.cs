@@ -1,11 +1,15 @@
+using System.Linq;
 using AwesomeEngine.Audio;
 using AwesomeEngine.Core;
 using AwesomeEngine.Gameplay.Mission;
 using AwesomeEngine.Gui;
 using AwesomeEngine.Gui.Components;
 using AwesomeEngine.Gui.Menu;
+using OpenCity.Ads;
 using OpenCity.Gui.Hud.Parts;
 using OpenCity.Gui.Menus;
+using OpenCity.Management.Statistics;
+using OpenCity.Shop;
 using UnityEngine;
 using static OpenCity.Example.Scene;
 
@@ -26,43 +30,50 @@ namespace OpenCity.Example
 
         public static void Register()
         {
-            Application.RegisterLevel("MainMenu", BuildMainMenu);
+            Application.RegisterLevel("MainMenu", () => Gui("TitleMenu"));
             Application.RegisterLevel("TheCity", BuildTheCity);
+            Sparrow.GetInstance().RegisterCatalogue(StorePrices);
         }
 
         /// <summary>
-        /// The managers that live across levels.
+        /// The game settings and the managers that live across levels.
         /// </summary>
         public static void CreatePersistentManagers()
         {
+            ShopManager.UseDualCurrency = true;
+            ShopManager.IsPremiumEnabled = false;
+            ShopManager.IsBillingEnabled = true;
+
             GameObject root = new GameObject("Managers");
             root.SetActive(false);
             Add<AwesomeCore>("AwesomeCore", root.transform);
             Add<AudioManager>("AudioManager", root.transform).soundButton = ButtonSound;
+            PlayerProfile profile = Add<PlayerProfile>("PlayerProfile", root.transform);
+            profile.StartingDollars = 500;
+            profile.StartingVC = 20;
+            Add<ShopManager>("ShopManager", root.transform);
+            AdManager ads = Add<AdManager>("AdManager", root.transform);
+            ads.FreeVCAd = new FuseAd { Zone = "free_vc", RewardCurrency = CurrencyType.VC, RewardAmount = 20 };
+            ads.FreeBoostAd = new FuseAd { Zone = "free_boost", RewardCurrency = CurrencyType.VC, RewardAmount = 0 };
+            ads.CrossPromotionsEnabled = true;
             Object.DontDestroyOnLoad(root);
             root.SetActive(true);
         }
 
         /// <summary>
-        /// The GUI every level holds: camera, GuiManager and the MenuManager that menus go under.
+        /// The whole GUI every level holds: camera, GuiManager, the MenuManager with all menus,
+        /// the profile bar and the message box. Prefabs wait under an inactive holder.
         /// </summary>
-        private static MenuManager Gui()
+        private static MenuManager Gui(string firstMenu)
         {
-            GameObject gui = Obj("Gui", null);
-            Camera camera = Add<Camera>("GuiCamera", gui.transform, 0f, 0f);
+            Transform gui = Obj("Gui", null).transform;
+            Camera camera = Add<Camera>("GuiCamera", gui);
             camera.transform.localPosition = new Vector3(0f, 0f, -10f);
-            gui.AddComponent<GuiManager>().GuiCamera = camera;
-            return Add<MenuManager>("Menus", gui.transform);
-        }
+            gui.gameObject.AddComponent<GuiManager>().GuiCamera = camera;
+            GameObject prefabs = Obj("Prefabs", gui);
+            prefabs.SetActive(false);
+            MenuManager menus = Add<MenuManager>("Menus", gui);
 
-        private static T Menu<T>(string name, MenuManager menus) where T : Menu
-        {
-            return Add<T>(name, menus.transform);
-        }
-
-        private static void BuildMainMenu()
-        {
-            MenuManager menus = Gui();
             Menu title = Menu<Menu>("TitleMenu", menus);
             Text("TextTitle", title.transform, 0f, 3f, "OpenCity");
             Button quickGame = Button("ButtonQuickGame", title.transform, 0f, 0f);
@@ -79,16 +90,25 @@ namespace OpenCity.Example
             quick.DestructionMission = Destruction;
             quickGame.menuEnable = quick;
 
-            menus.FirstMenu = title;
+            ShopParts(gui, menus, title, prefabs.transform);
+
+            Menu hud = Menu<Menu>("Hud", menus);
+            MessageHudPart message = Add<MessageHudPart>("MessageHudPart", hud.transform);
+            message.TextMedium = Text("TextMessage", message.transform, 0f, 0f);
+
+            menus.FirstMenu = menus.GetComponentsInChildren<Menu>(true)
+                .First(m => m.name == firstMenu);
+            return menus;
+        }
+
+        private static T Menu<T>(string name, MenuManager menus) where T : Menu
+        {
+            return Add<T>(name, menus.transform);
         }
 
         private static void BuildTheCity()
         {
-            MenuManager menus = Gui();
-            Menu hud = Menu<Menu>("Hud", menus);
-            MessageHudPart message = Add<MessageHudPart>("MessageHudPart", hud.transform);
-            message.TextMedium = Text("TextMessage", message.transform, 0f, 0f);
-            menus.FirstMenu = hud;
+            Gui("Hud");
         }
     }
 }

@@ -41,7 +41,10 @@ namespace OpenCity.Example
                     Host.Back();
                     break;
                 case "wait":
-                    Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    float seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
+                    Host.Wait(seconds);
+                    // Installation times run on the clock, so the clock has to move too.
+                    System.Threading.Thread.Sleep((int)(seconds * 1000));
                     break;
                 case "quit":
                     return false;

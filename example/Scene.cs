@@ -1,3 +1,4 @@
+using System.Reflection;
 using AwesomeEngine.Gui.Components;
 using UnityEngine;
 
@@ -37,7 +38,7 @@ namespace OpenCity.Example
             return Tappable<Button>(name, parent, x, y, width, height);
         }
 
-        public static TextMesh Text(string name, Transform parent, float x, float y, string text = "")
+        public static TextMesh Text(string name, Transform parent, float x = 0f, float y = 0f, string text = "")
         {
             TextMesh mesh = Add<TextMesh>(name, parent, x, y);
             mesh.text = text;
@@ -49,6 +50,14 @@ namespace OpenCity.Example
             SpriteRenderer renderer = Add<SpriteRenderer>(name, parent, x, y);
             renderer.sprite = sprite;
             return renderer;
+        }
+
+        /// <summary>
+        /// Sets a private serialized field, as the editor does.
+        /// </summary>
+        public static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         /// <summary>

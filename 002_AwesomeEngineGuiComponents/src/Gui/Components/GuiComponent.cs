@@ -66,6 +66,15 @@ namespace AwesomeEngine.Gui.Components
         {
         }
 
+        /// <summary>
+        /// Lays the children out childrenSpacing apart, when a spacing is set.
+        /// </summary>
+        public virtual void Refresh()
+        {
+            if (childrenSpacing == Vector3.zero) return;
+            for (int i = 0; i < transform.childCount; i++) transform.GetChild(i).localPosition = childrenSpacing * i;
+        }
+
         public virtual void PressDown(Vector3 position)
         {
             IsDown = true;

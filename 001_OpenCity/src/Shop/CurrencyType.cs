@@ -1,0 +1,8 @@
+namespace OpenCity.Shop
+{
+    public enum CurrencyType
+    {
+        Dollars,
+        VC
+    }
+}
