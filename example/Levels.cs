@@ -52,6 +52,7 @@ namespace OpenCity.Example
             profile.StartingDollars = 500;
             profile.StartingVC = 20;
             Add<ShopManager>("ShopManager", root.transform);
+            CreateGarageManager(root.transform);
             AdManager ads = Add<AdManager>("AdManager", root.transform);
             ads.FreeVCAd = new FuseAd { Zone = "free_vc", RewardCurrency = CurrencyType.VC, RewardAmount = 20 };
             ads.FreeBoostAd = new FuseAd { Zone = "free_boost", RewardCurrency = CurrencyType.VC, RewardAmount = 0 };
@@ -91,6 +92,7 @@ namespace OpenCity.Example
             quickGame.menuEnable = quick;
 
             ShopParts(gui, menus, title, prefabs.transform);
+            GarageParts(menus, title, prefabs.transform);
 
             Menu hud = Menu<Menu>("Hud", menus);
             MessageHudPart message = Add<MessageHudPart>("MessageHudPart", hud.transform);

@@ -69,6 +69,7 @@ namespace UnityEngine
         private bool active = true;
 
         public Transform transform { get; private set; }
+        public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)

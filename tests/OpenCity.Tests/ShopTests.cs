@@ -3,6 +3,8 @@ using AwesomeEngine.Core.Managers;
 using AwesomeEngine.Gui;
 using OpenCity.Ads;
 using OpenCity.Example;
+using OpenCity.Gui.Menus.Garage;
+using OpenCity.Gui.Menus.Garage.Components;
 using OpenCity.Gui.Menus.MessageBox.Contents;
 using OpenCity.Management.Statistics;
 using OpenCity.Shop;
@@ -100,6 +102,26 @@ namespace OpenCity.Tests
             Assert.NotNull(GameObject.Find("BoxPREMIUM_VC"));
             Assert.True(MessageBox.Instance.IsActive);
             Assert.StartsWith("Could not load store", Text("TextMessageBox"));
+        }
+
+        [Theory]
+        [InlineData(PriceBox.PriceBoxDisplayMode.Both, true, 100, 50, "coins vc")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.Both, false, 100, 50, "coins")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.PreferCoins, true, 100, 50, "coins")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.PreferCoins, true, 0, 50, "vc")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.PreferCoins, false, 0, 50, "coins")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.PreferVC, true, 100, 50, "vc")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.PreferVC, false, 100, 50, "coins")]
+        [InlineData(PriceBox.PriceBoxDisplayMode.PreferVC, false, 0, 0, "vc")]
+        public void PriceBoxShowsThePlatesOfItsMode(PriceBox.PriceBoxDisplayMode mode, bool dualCurrency, int dollars, int vc, string shown)
+        {
+            PriceBox priceBox = Menus.GetMenu<CarUpgradeMenu>().GetComponentsInChildren<PriceBox>(true)[0];
+            ShopManager.UseDualCurrency = dualCurrency;
+            priceBox.DisplayMode = mode;
+            priceBox.SetProduct(new ShopProduct { PriceDollars = dollars, PriceVC = vc });
+            string plates = (priceBox.BoxCoins.Root.gameObject.activeSelf ? "coins " : "") + (priceBox.BoxVC.Root.gameObject.activeSelf ? "vc" : "");
+            Assert.Equal(shown, plates.Trim());
+            Assert.Equal(vc.ToString(), priceBox.BoxVC.TextMesh.text);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using AwesomeEngine.Core.Managers;
+using OpenCity.Management.CarManagement.Upgrading;
 using OpenCity.Management.Statistics;
 using OpenCity.Shop.VirtualProducts;
 using UnityEngine;
@@ -43,8 +44,11 @@ namespace OpenCity.Shop
             else profile.VCAmount -= product.PriceVC;
             profile.Save();
 
+            // An upgrade is available once its installation time has passed.
+            CarUpgrade upgrade = product as CarUpgrade;
             PurchaseInformation info = GetPurchaseInformation(product, shopId);
-            info.AvailableTime = DateTime.UtcNow;
+            info.AvailableTime = DateTime.UtcNow +
+                (upgrade != null ? upgrade.PaywallSettings.InstallationDuration.ToTimeSpan() : TimeSpan.Zero);
             info.Save();
             return true;
         }

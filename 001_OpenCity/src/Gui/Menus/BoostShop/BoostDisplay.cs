@@ -1,7 +1,6 @@
 using AwesomeEngine.Core.Managers;
 using AwesomeEngine.Gui.Components;
 using AwesomeEngine.Gui.Menu;
-using AwesomeEngine.Gui.Mesh;
 using OpenCity.Gameplay.Boosts;
 using OpenCity.Management;
 using OpenCity.Management.CarManagement;
@@ -25,14 +24,18 @@ public class BoostDisplay : GuiComponent
 	public CurrencyPlate CurrencyPlateVc;
 	public CarBoost Boost { get; private set; }
 	public event ClickedEventHandler OnClicked;
-	private Color availableColor;
-	private Color unavailableColor;
+	private Color availableColor = Color.white;
+	private Color unavailableColor = Color.gray;
 	private bool isFree;
 	/// <summary>
 	/// Setting it only changes the displayed price; isFree itself is never stored and the getter
 	/// always returns false.
 	/// </summary>
 	public bool IsFree { get { return isFree; } set { SetIsFree( value ); } }
+	protected override void AwakeComponent()
+	{
+		ButtonBuy.OnClicked += OnButtonBuyClicked;
+	}
 	public void SetCarBoost(CarBoost boost)
 	{
 		Boost = boost;
@@ -45,8 +48,7 @@ public class BoostDisplay : GuiComponent
 		CarBoostStorage boostStorage = Manager<GarageManager>.Instance.BoostStorage;
 		bool isActive = boostStorage.ContainsBoost( Boost );
 		ButtonBuy.gameObject.SetActive( !isActive );
-		// Active boosts are tinted with unavailableColor; neither colour is assigned here, so both
-		// stay default unless set elsewhere.
+		// Active boosts are tinted gray (unavailableColor), the others drawn white.
 		SpriteRendererIcon.color = boostStorage.ContainsBoost( Boost ) ? unavailableColor : availableColor;
 		bool useDualCurrency = ShopManager.UseDualCurrency;
 		// Update price

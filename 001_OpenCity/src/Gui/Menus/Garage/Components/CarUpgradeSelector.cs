@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AwesomeEngine.Core.Managers;
 using AwesomeEngine.Props.Vehicles.Cars.AdvancedCar.Components;
-using AwesomeEngine.Tools.Extensions;
 using OpenCity.Gui.MessageBox;
 using OpenCity.Management;
 using OpenCity.Management.CarManagement;
@@ -218,7 +217,7 @@ namespace OpenCity.Gui.Menus.Garage.Components
 			// insufficient-currency box instead of a failed purchase.
 			if (!shopManager.CanPlayerAfford(upgrade, CurrencyType.Dollars))
 			{
-				MessageBox.MessageBox.ShowInsufficientCurrency(CurrencyType.Dollars);
+				OpenCity.Gui.MessageBox.MessageBox.ShowInsufficientCurrency(CurrencyType.Dollars);
 				return;
 			}
 
@@ -293,7 +292,7 @@ namespace OpenCity.Gui.Menus.Garage.Components
             // marked averted.
             if (profile.VCAmount < price)
             {
-                MessageBox.MessageBox.ShowInsufficientCurrency(CurrencyType.VC);
+                OpenCity.Gui.MessageBox.MessageBox.ShowInsufficientCurrency(CurrencyType.VC);
                 return;
             }
 

@@ -162,6 +162,8 @@ namespace OpenCity.Gui.Menus.Garage.Components
                 Display.UpdateUi();
             }
 
+            RefreshPulsate();
+
             // If the slot is not activate, update the slot scroll position.
             if (isSelected && !gameObject.activeSelf)
             {

@@ -1,0 +1,8 @@
+namespace AwesomeEngine.Props.Vehicles.Cars.AdvancedCar.Components
+{
+    public enum CarSkinTarget
+    {
+        Body,
+        Wheels
+    }
+}
