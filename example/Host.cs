@@ -5,6 +5,7 @@ using AwesomeEngine.Core.Managers;
 using AwesomeEngine.Gui;
 using AwesomeEngine.Gui.Components;
 using AwesomeEngine.Gui.Menu;
+using AwesomeEngine.Props.Vehicles;
 using UnityEngine;
 
 namespace OpenCity.Example
@@ -65,6 +66,19 @@ namespace OpenCity.Example
             Input.Feed(point, true, true, false);
             Frame();
             Input.Feed(point, false, false, true);
+            Frame();
+            Frame();
+            return true;
+        }
+
+        /// <summary>
+        /// The car is wrecked, as Unity's physics would do.
+        /// </summary>
+        public static bool Crash(string car)
+        {
+            Vehicle vehicle = Object.FindObjectsOfType<Vehicle>().FirstOrDefault(v => v.name == car);
+            if (vehicle == null) return false;
+            vehicle.VehicleDamage.Break();
             Frame();
             Frame();
             return true;
@@ -131,7 +145,15 @@ namespace OpenCity.Example
                 if (mesh.text.Length == 0 || mesh.color.a <= 0f) continue;
                 string label = "  " + mesh.name;
                 if (IsUnder(mesh.transform, "MessageBox")) label = "Message box";
+                if (mesh.name == "ToolTip") label = "Tooltip";
                 text.AppendLine(label + ": " + mesh.text.Replace("\n", " "));
+            }
+            MenuManager menus = Manager<MenuManager>.Instance;
+            if (menus != null && menus.TopMenu != null)
+            {
+                IEnumerable<string> sprites = menus.TopMenu.GetComponentsInChildren<SpriteRenderer>()
+                    .Where(r => r.enabled && r.sprite != null).Select(r => r.sprite.name);
+                text.AppendLine("Sprites: " + string.Join(", ", sprites));
             }
             text.AppendLine("Tap: " + string.Join(", ", TappableControls()));
             return text.ToString();

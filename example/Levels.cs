@@ -32,6 +32,7 @@ namespace OpenCity.Example
         {
             Application.RegisterLevel("MainMenu", () => Gui("TitleMenu"));
             Application.RegisterLevel("TheCity", BuildTheCity);
+            foreach (var derby in Derbies) Application.RegisterLevel(derby.LevelName, BuildDerby);
             Sparrow.GetInstance().RegisterCatalogue(StorePrices);
         }
 
@@ -53,6 +54,7 @@ namespace OpenCity.Example
             profile.StartingVC = 20;
             Add<ShopManager>("ShopManager", root.transform);
             CreateGarageManager(root.transform);
+            CreateTutorialManager(root.transform);
             AdManager ads = Add<AdManager>("AdManager", root.transform);
             ads.FreeVCAd = new FuseAd { Zone = "free_vc", RewardCurrency = CurrencyType.VC, RewardAmount = 20 };
             ads.FreeBoostAd = new FuseAd { Zone = "free_boost", RewardCurrency = CurrencyType.VC, RewardAmount = 0 };
@@ -92,11 +94,13 @@ namespace OpenCity.Example
             quickGame.menuEnable = quick;
 
             ShopParts(gui, menus, title, prefabs.transform);
-            GarageParts(menus, title, prefabs.transform);
+            GarageParts(menus, prefabs.transform);
 
             Menu hud = Menu<Menu>("Hud", menus);
             MessageHudPart message = Add<MessageHudPart>("MessageHudPart", hud.transform);
             message.TextMedium = Text("TextMessage", message.transform, 0f, 0f);
+
+            RaceParts(gui, menus, title, prefabs.transform);
 
             menus.FirstMenu = menus.GetComponentsInChildren<Menu>(true)
                 .First(m => m.name == firstMenu);
@@ -106,11 +110,6 @@ namespace OpenCity.Example
         private static T Menu<T>(string name, MenuManager menus) where T : Menu
         {
             return Add<T>(name, menus.transform);
-        }
-
-        private static void BuildTheCity()
-        {
-            Gui("Hud");
         }
     }
 }

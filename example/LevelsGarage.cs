@@ -69,13 +69,12 @@ namespace OpenCity.Example
         /// <summary>
         /// Car selection and the upgrade screen.
         /// </summary>
-        private static void GarageParts(MenuManager menus, Menu title, Transform prefabs)
+        private static void GarageParts(MenuManager menus, Transform prefabs)
         {
             CarSelectionMenu selection = Menu<CarSelectionMenu>("CarSelectionMenu", menus);
             selection.TextCarName = Text("TextCarName", selection.transform, 0f, 2f);
             selection.ButtonNext = Button("ButtonNext", selection.transform, 6f, -4f);
             selection.ButtonUpgrade = Button("ButtonUpgrade", selection.transform, 3f, -4f);
-            Button("ButtonGarage", title.transform, 0f, -1.2f).menuEnable = selection;
 
             CarUpgradeMenu upgradeMenu = Menu<CarUpgradeMenu>("CarUpgradeMenu", menus);
             selection.ButtonUpgrade.menuEnable = upgradeMenu;

@@ -37,6 +37,9 @@ namespace OpenCity.Example
                     int n = words.Length > 2 ? int.Parse(words[2]) : 1;
                     if (words.Length < 2 || !Host.Tap(words[1], n)) Console.WriteLine("No such control.");
                     break;
+                case "crash":
+                    if (words.Length < 2 || !Host.Crash(words[1])) Console.WriteLine("No such car.");
+                    break;
                 case "back":
                     Host.Back();
                     break;

@@ -19,7 +19,8 @@ namespace OpenCity.Tests
 
         private void OpenUpgrades()
         {
-            Tap("ButtonGarage");
+            Tap("ButtonPlay");
+            Tap("ButtonStart");
             Assert.Equal("City Bus", GameObject.Find("TextCarName").GetComponent<TextMesh>().text);
             Tap("ButtonUpgrade");
             Assert.Equal("CarUpgradeMenu", Host.TopMenuName);
