@@ -16,6 +16,7 @@ namespace OpenCity.Tests
         protected GameTest()
         {
             PlayerPrefs.DeleteAll();
+            PlayerPrefs.SetInt("Tutorial.Done", 1);
             Host.Boot();
         }
 
@@ -27,6 +28,12 @@ namespace OpenCity.Tests
         protected static void Tap(string name, int n = 1)
         {
             Assert.True(Host.Tap(name, n), "no control " + name);
+        }
+
+        protected static string Text(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            return go == null ? null : go.GetComponent<TextMesh>().text;
         }
 
         protected static void Frames(int count, float deltaTime = Host.FrameTime)

@@ -27,12 +27,6 @@ namespace OpenCity.Tests
             selector = UnityEngine.Object.FindObjectOfType<CarUpgradeSelector>();
         }
 
-        private static string Text(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            return go == null ? null : go.GetComponent<TextMesh>().text;
-        }
-
         private void TapSlot(string upgradeId)
         {
             CarUpgradeSlot slot = selector.GetUpgradeSlot(Levels.Upgrades.GetUpgradeByID(upgradeId));

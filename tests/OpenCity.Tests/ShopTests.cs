@@ -16,11 +16,6 @@ namespace OpenCity.Tests
 {
     public class ShopTests : GameTest
     {
-        private static string Text(string name)
-        {
-            return GameObject.Find(name).GetComponent<TextMesh>().text;
-        }
-
         [Fact]
         public void ProfileBarsShowTheProfileFollowItsChangesAndOpenTheShop()
         {
