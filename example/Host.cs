@@ -68,6 +68,7 @@ namespace OpenCity.Example
             Input.Feed(point, false, false, true);
             Frame();
             Frame();
+            Frame();
             return true;
         }
 
@@ -79,6 +80,7 @@ namespace OpenCity.Example
             Vehicle vehicle = Object.FindObjectsOfType<Vehicle>().FirstOrDefault(v => v.name == car);
             if (vehicle == null) return false;
             vehicle.VehicleDamage.Break();
+            Frame();
             Frame();
             Frame();
             return true;

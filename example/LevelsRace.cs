@@ -99,7 +99,6 @@ namespace OpenCity.Example
             pause.buttonQuit = Button("ButtonQuit", pause.transform, 0f, -3f);
             pause.SensitivitySlider = Tappable<OpenCity.Gui.Components.Slider>("SliderSensitivity", pause.transform, 0f, -1.5f, 4f, 0.6f);
             pause.SensitivitySlider.Knob = Obj("Knob", pause.SensitivitySlider.transform).transform;
-            menus.BackKeyMenu = pause;
             Button("ButtonPause", Find<Menu>(menus, "Hud").transform, 7f, 3.5f, 1.2f).menuEnable = pause;
 
             EndPositionMenu end = Menu<EndPositionMenu>("EndPositionMenu", menus);
@@ -165,6 +164,7 @@ namespace OpenCity.Example
             derby.Cars = new List<Vehicle> { derby.PlayerCar, Car("Rival1"), Car("Rival2"), Car("Rival3") };
             derby.MessageHudPart = Find<Menu>(menus, "Hud").GetComponentsInChildren<MessageHudPart>(true)[0];
             derby.FinishMenu = Find<EndPositionMenu>(menus);
+            menus.BackKeyMenu = Find<OcPauseMenu>(menus);
             menus.transform.parent.GetComponent<GameModeManager>().GameMode = derby;
         }
 
@@ -175,6 +175,7 @@ namespace OpenCity.Example
             city.PlayerCar = Car("PlayerCar");
             city.WinTime = 3f;
             city.FinishMenu = Find<TimeResultMenu>(menus);
+            menus.BackKeyMenu = Find<OcPauseMenu>(menus);
             menus.transform.parent.GetComponent<GameModeManager>().GameMode = city;
         }
     }

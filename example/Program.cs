@@ -23,7 +23,7 @@ namespace OpenCity.Example
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("Error: " + e);
+                    Console.WriteLine("Error: " + e.Message);
                 }
                 Console.WriteLine(Host.Screen());
             }

@@ -5,6 +5,7 @@ using AwesomeEngine.Gui;
 using AwesomeEngine.Gui.Components;
 using AwesomeEngine.Gui.Menu;
 using OpenCity.Gui.Menus.MessageBox.Contents;
+using OpenCity.Management.Tutorial.Steps;
 using UnityEngine;
 
 namespace OpenCity.Management.Tutorial
@@ -49,6 +50,14 @@ namespace OpenCity.Management.Tutorial
         {
             Blockade.SetActive(false);
             ToolTip.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// A profile that has not done the tutorial starts it at mission select.
+        /// </summary>
+        private void Start()
+        {
+            if (PlayerPrefs.GetInt(PrefsKeyDone, 0) == 0) SetStep(new Step2MissionSelect());
         }
 
         private void Update()
