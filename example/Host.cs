@@ -62,6 +62,12 @@ namespace OpenCity.Example
         {
             GuiComponent control = Control(name, n);
             if (control == null) return false;
+            Tap(control);
+            return true;
+        }
+
+        public static void Tap(GuiComponent control)
+        {
             Vector3 point = GuiCamera.WorldToScreenPoint(control.collider.bounds.center);
             Input.Feed(point, true, true, false);
             Frame();
@@ -69,7 +75,6 @@ namespace OpenCity.Example
             Frame();
             Frame();
             Frame();
-            return true;
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
     public static class Debug
@@ -19,7 +18,6 @@ namespace UnityEngine
         public static bool Enabled = true;
         public static void Log(object message) { if (Enabled) Console.WriteLine(message); }
         public static void LogWarning(object message) { if (Enabled) Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { if (Enabled) Console.WriteLine("Error: " + message); }
     }
 
     /// <summary>Kept in memory for the life of the process, as the device would keep it.</summary>
@@ -49,7 +47,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -114,7 +112,6 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
             Input.BeginFrame();
             foreach (MonoBehaviour mb in Runtime.Behaviours())
             {

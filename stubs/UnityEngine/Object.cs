@@ -143,7 +143,6 @@ namespace UnityEngine
         public BoxCollider collider { get { return GetComponent<BoxCollider>(); } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -193,8 +192,6 @@ namespace UnityEngine
                 localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
-
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
     }
 
     public class Behaviour : Component

@@ -29,12 +29,7 @@ namespace OpenCity.Tests
 
         private void TapSlot(string upgradeId)
         {
-            CarUpgradeSlot slot = selector.GetUpgradeSlot(Levels.Upgrades.GetUpgradeByID(upgradeId));
-            Vector3 point = Host.GuiCamera.WorldToScreenPoint(slot.Button.collider.bounds.center);
-            Input.Feed(point, true, true, false);
-            Host.Frame();
-            Input.Feed(point, false, false, true);
-            Host.Frame();
+            Host.Tap(selector.GetUpgradeSlot(Levels.Upgrades.GetUpgradeByID(upgradeId)).Button);
         }
 
         [Fact]
