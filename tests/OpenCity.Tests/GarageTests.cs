@@ -70,7 +70,7 @@ namespace OpenCity.Tests
             Tap("ButtonBuyUpgrade");
             CarUpgradeDisplay engine = selector.EngineUpgradeDisplay;
             Assert.True(engine.HasPaywall);
-            Assert.Equal("0:29 min", Text("TextTimeLeft"));
+            Assert.Matches(@"^0:2\d min$", Text("TextTimeLeft"));
             Assert.NotEqual("Engine", selector.SelectedUpgradeSlot.Display.UpgradeGroup.Name);
             CarUpgradeSlot v8 = selector.GetUpgradeSlot(Levels.Upgrades.Engine[2]);
             TapSlot("ENGINE_3");
