@@ -27,9 +27,7 @@ namespace OpenCity.Example
             Application.Quit();
             Levels.Register();
             Levels.CreatePersistentManagers();
-            Application.LoadLevel("MainMenu");
-            Frame();
-            Frame();
+            Load("MainMenu");
         }
 
         public static void Frame(float deltaTime = FrameTime)
