@@ -23,7 +23,6 @@ namespace OpenCity.Example
     {
         public static readonly Mission BankRobberClassic = new Mission { Name = "Bank Robber Classic", LevelName = "TheCity" };
         public static readonly Mission BankRobberEasy = new Mission { Name = "Bank Robber Easy", LevelName = "TheCity" };
-        public static readonly Mission Destruction = new Mission { Name = "Destruction", LevelName = "TheCity" };
 
         public static readonly AudioClip ButtonSound = new AudioClip("button");
         public static readonly AudioClip QuickGameSound = new AudioClip("quickgame");
@@ -90,7 +89,6 @@ namespace OpenCity.Example
             quick.ButtonBack = Button("ButtonBack", quick.transform, -6f, -4f);
             quick.BankRobberClassicMission = BankRobberClassic;
             quick.BankRobberEasyMission = BankRobberEasy;
-            quick.DestructionMission = Destruction;
             quickGame.menuEnable = quick;
 
             ShopParts(gui, menus, title, prefabs.transform);

@@ -82,7 +82,6 @@ namespace OpenCity.Example
             shop.BoostDisplayPrefab = display;
             BoostSlotDisplay slotDisplay = Add<BoostSlotDisplay>("BoostSlot", prefabs);
             slotDisplay.SpriteRendererTitle = SpriteRenderer("Title", slotDisplay.transform, 0f, 0.8f);
-            slotDisplay.SpriteRenderereBackground = SpriteRenderer("Background", slotDisplay.transform);
             slotDisplay.SpriteRendererIcon = SpriteRenderer("Icon", slotDisplay.transform);
             slotDisplay.Button = Button("ButtonBoostSlot", slotDisplay.transform, 0f, 0f, 1.5f, 1.2f);
             shop.BoostSlotDisplayPrefab = slotDisplay;

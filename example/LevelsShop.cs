@@ -34,7 +34,6 @@ namespace OpenCity.Example
             bar.TextVC = Text("TextVC", bar.VCRoot);
             bar.ButtonBuyCurrency = Button("ButtonBuyCurrency", bar.transform, 7f, 0f, 2f, 0.6f);
             bar.Title = SpriteRenderer("Title", bar.transform, 3f, 0f);
-            bar.BoostBar = Add<BoostBar>("BoostBar", bar.transform, 4f, 0f);
 
             PlayerProfileBarSmall small = Add<PlayerProfileBarSmall>("PlayerProfileBarSmall", title.transform, 0f, -3f);
             small.LevelRoot = Obj("LevelRoot", small.transform, -3f, 0f).transform;

@@ -45,9 +45,10 @@ namespace OpenCity.Example
                     break;
                 case "wait":
                     float seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
-                    Host.Wait(seconds);
-                    // Installation times run on the clock, so the clock has to move too.
+                    // Installation times run on the clock, so the clock moves before the frames
+                    // that show them.
                     System.Threading.Thread.Sleep((int)(seconds * 1000));
+                    Host.Wait(seconds);
                     break;
                 case "quit":
                     return false;

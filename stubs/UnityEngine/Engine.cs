@@ -215,7 +215,6 @@ namespace UnityEngine
                     if (!c.enabled || !c.bounds.IntersectRay(ray, out distance) || distance >= best) continue;
                     best = distance;
                     hit.collider = c;
-                    hit.distance = distance;
                     hit.point = ray.origin + ray.direction * distance;
                 }
             }
@@ -243,14 +242,13 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material;
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public override Bounds bounds
+        public Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.Scale(transform.lossyScale, sprite ? (Vector3)sprite.size : Vector3.zero)); }
         }

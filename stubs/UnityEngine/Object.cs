@@ -27,7 +27,6 @@ namespace UnityEngine
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
 
-        public static Object Instantiate(Object original) { return Runtime.Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original); }
 
         public static void Destroy(Object obj)
@@ -71,7 +70,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;

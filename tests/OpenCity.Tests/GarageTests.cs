@@ -143,14 +143,16 @@ namespace OpenCity.Tests
             storage.AddBoost(Levels.Boosts.Boosts[2]);
             Assert.True(storage.IsFull);
             Assert.False(storage.ContainsBoost(Levels.Boosts.Boosts[2]));
-            storage.SaveToPlayerPrefs();
             storage.DeleteBoost(Levels.Boosts.Boosts[0]);
-            Assert.Same(Levels.Boosts.Boosts[1], storage.GetBoost(0));
-            Assert.Null(storage.GetBoost(1));
-            storage.Clear();
-            Assert.Equal(0, storage.BoostCount);
+            Assert.Null(storage.GetBoost(0));
+            Assert.Same(Levels.Boosts.Boosts[1], storage.GetBoost(1));
+            Assert.Equal(new[] { Levels.Boosts.Boosts[1] }, storage.Boosts);
+            storage.SaveToPlayerPrefs();
+            storage.AddBoost(Levels.Boosts.Boosts[2]);
+            Assert.Same(Levels.Boosts.Boosts[2], storage.GetBoost(0));
             storage.LoadFromPlayerPrefs(Levels.Boosts);
-            Assert.Equal(new[] { Levels.Boosts.Boosts[0], Levels.Boosts.Boosts[1] }, storage.Boosts);
+            Assert.Null(storage.GetBoost(0));
+            Assert.Same(Levels.Boosts.Boosts[1], storage.GetBoost(1));
 
             ShopManager shop = ShopManager.Instance;
             CarUpgrade tuning = Levels.Upgrades.Engine[0], turbo = Levels.Upgrades.Engine[1];

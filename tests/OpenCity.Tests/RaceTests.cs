@@ -75,7 +75,7 @@ namespace OpenCity.Tests
             PlayerProfile profile = PlayerProfile.Instance;
             OpenBoostShop();
             BoostShopMenu shop = Menus.GetMenu<BoostShopMenu>();
-            CarBoost nitro = Levels.Boosts.Boosts[0];
+            CarBoost nitro = Levels.Boosts.Boosts[0], armor = Levels.Boosts.Boosts[1];
             Tap("ButtonBuyBoost", 1);
             Assert.Equal(5, profile.VCAmount);
             Assert.True(Storage.ContainsBoost(nitro));
@@ -99,7 +99,21 @@ namespace OpenCity.Tests
             Tap("ButtonBoostSlot", 1);
             Assert.False(Storage.ContainsBoost(nitro));
             Assert.Equal(95, profile.VCAmount);
-            Assert.Equal("ARMOR_001", PlayerPrefs.GetString("Garage.Boosts"));
+            Assert.Equal(",ARMOR_001", PlayerPrefs.GetString("Garage.Boosts"));
+            Tap("ButtonBoostSlot", 1);
+            Assert.Equal(new[] { armor }, Storage.Boosts);
+            Assert.Equal(95, profile.VCAmount);
+            Tap("ButtonBuyBoost", 1);
+            Assert.Same(nitro, Storage.GetBoost(0));
+
+            // Tapping an emptied slot does nothing, even when its last boost now sits in another slot.
+            Tap("ButtonBoostSlot", 2);
+            Tap("ButtonBoostSlot", 1);
+            Tap("ButtonBuyBoost", 2);
+            Assert.Same(armor, Storage.GetBoost(0));
+            Tap("ButtonBoostSlot", 2);
+            Assert.Same(armor, Storage.GetBoost(0));
+            Assert.Equal(95, profile.VCAmount);
 
             Tap("ButtonStart");
             Assert.Equal("Derby1", Application.loadedLevelName);

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System;
 using System.Linq;
 using OpenCity.Gameplay.Boosts;
 using UnityEngine;
@@ -6,26 +6,34 @@ using UnityEngine;
 namespace OpenCity.Management.CarManagement
 {
     /// <summary>
-    /// The boosts the player has bought for the next race, in a limited number of slots.
+    /// The boosts the player has bought for the next race, in a limited number of slots. Each boost
+    /// stays in its slot until it is deleted; an empty slot holds null.
     /// </summary>
     public class CarBoostStorage
     {
         private const string PrefsKey = "Garage.Boosts";
-        private readonly List<CarBoost> boosts = new List<CarBoost>();
+        private readonly CarBoost[] boosts;
 
         public CarBoostStorage(int maxSlots)
         {
             MaxSlots = maxSlots;
+            boosts = new CarBoost[maxSlots];
         }
 
         public int MaxSlots { get; private set; }
-        public int BoostCount { get { return boosts.Count; } }
-        public bool IsFull { get { return boosts.Count >= MaxSlots; } }
-        public CarBoost[] Boosts { get { return boosts.ToArray(); } }
+        public int BoostCount { get { return Boosts.Length; } }
+        public bool IsFull { get { return BoostCount >= MaxSlots; } }
+        /// <summary>
+        /// The stored boosts in slot order, without the empty slots.
+        /// </summary>
+        public CarBoost[] Boosts { get { return boosts.Where(b => b != null).ToArray(); } }
 
+        /// <summary>
+        /// The boost in slot index, or null when that slot is empty.
+        /// </summary>
         public CarBoost GetBoost(int index)
         {
-            return index < boosts.Count ? boosts[index] : null;
+            return index < MaxSlots ? boosts[index] : null;
         }
 
         public bool ContainsBoost(CarBoost boost)
@@ -34,36 +42,40 @@ namespace OpenCity.Management.CarManagement
         }
 
         /// <summary>
-        /// A full storage or a boost already stored takes nothing.
+        /// The boost goes into the first empty slot; a full storage or a boost already stored takes
+        /// nothing.
         /// </summary>
         public void AddBoost(CarBoost boost)
         {
-            if (!IsFull && !ContainsBoost(boost)) boosts.Add(boost);
+            if (!IsFull && !ContainsBoost(boost)) boosts[Array.IndexOf(boosts, null)] = boost;
         }
 
         public void DeleteBoost(CarBoost boost)
         {
-            boosts.Remove(boost);
+            int slot = Array.IndexOf(boosts, boost);
+            if (slot >= 0) boosts[slot] = null;
         }
 
         public void Clear()
         {
-            boosts.Clear();
+            Array.Clear(boosts, 0, boosts.Length);
         }
 
         public void SaveToPlayerPrefs()
         {
-            PlayerPrefs.SetString(PrefsKey, string.Join(",", boosts.Select(b => b.ID)));
+            // One entry a slot, empty for an empty slot.
+            PlayerPrefs.SetString(PrefsKey, string.Join(",", boosts.Select(b => b != null ? b.ID : "")));
             PlayerPrefs.Save();
         }
 
         public void LoadFromPlayerPrefs(CarBoostDatabase database)
         {
-            boosts.Clear();
-            foreach (string id in PlayerPrefs.GetString(PrefsKey).Split(','))
+            Clear();
+            string[] ids = PlayerPrefs.GetString(PrefsKey).Split(',');
+            for (int slot = 0; slot < Math.Min(ids.Length, MaxSlots); slot++)
             {
-                CarBoost boost = database.Boosts.Find(b => b.ID == id);
-                if (boost != null) AddBoost(boost);
+                CarBoost boost = database.Boosts.Find(b => b.ID == ids[slot]);
+                if (boost != null && !ContainsBoost(boost)) boosts[slot] = boost;
             }
         }
     }

@@ -203,8 +203,9 @@ public class BoostShopMenu : Menu
 	private void OnButtonDeleteClicked(BoostSlotDisplay display)
 	{
 		CarBoost boost = display.CarBoost;
-		// Ignores empty slots and slots whose boost has already left storage.
-		if ( boost == null || Manager<GarageManager>.Instance.BoostStorage.ContainsBoost( boost ) == false ) return;
+		// Ignores empty slots: an emptied display still holds its last boost, which may since have
+		// been bought into another slot, so the boost must be the one stored in this slot.
+		if ( boost == null || Manager<GarageManager>.Instance.BoostStorage.GetBoost( Array.IndexOf( BoostSlotDisplays, display ) ) != boost ) return;
 		// Refund must be decided before DeleteBoost, because the free check reads the current
 		// boost count.
 		if ( WasLastBoostFree == false )
