@@ -152,6 +152,19 @@ namespace OpenCity.Tests
             Assert.NotSame(Levels.Boosts.Boosts[0], rewarded);
             Assert.Equal(rewarded.Name, Text("TextBoostName"));
             Assert.Null(Host.Control("ButtonFreeBoost"));
+            Tap("ButtonOK");
+
+            // The ad's boost cost nothing, so removing it refunds nothing, even after a new launch;
+            // bought again, it is refunded.
+            Host.Boot();
+            OpenBoostShop();
+            Tap("ButtonBoostSlot", 2);
+            Assert.Equal(1, Storage.BoostCount);
+            Assert.Equal(5, PlayerProfile.Instance.VCAmount);
+            PlayerProfile.Instance.VCAmount = 100;
+            Menus.GetMenu<BoostShopMenu>().BoostDisplays[Levels.Boosts.Boosts.IndexOf(rewarded)].ButtonBuy.Click();
+            Tap("ButtonBoostSlot", 2);
+            Assert.Equal(100, PlayerProfile.Instance.VCAmount);
         }
 
         [Fact]

@@ -37,6 +37,17 @@ namespace OpenCity.Tests
 
             Tap("ButtonBuyCurrency");
             Assert.Equal("ShopMenu", Host.TopMenuName);
+            // Closed mid-pulse and opened again, the free VC button still pulses from its own size.
+            Transform freeVC = Host.Control("ButtonFreeVC").transform;
+            Host.Back();
+            Tap("ButtonBuyCurrency");
+            float least = 1f;
+            for (int i = 0; i < 24; i++)
+            {
+                Host.Frame();
+                least = System.Math.Min(least, freeVC.localScale.x);
+            }
+            Assert.InRange(least, 0.899f, 0.901f);
 
             ShopManager.UseDualCurrency = false;
             ShopManager.IsBillingEnabled = false;

@@ -13,11 +13,14 @@ namespace OpenCity.Management.CarManagement
     {
         private const string PrefsKey = "Garage.Boosts";
         private readonly CarBoost[] boosts;
+        // Per slot: its boost came from the free-boost ad and cost nothing.
+        private readonly bool[] rewarded;
 
         public CarBoostStorage(int maxSlots)
         {
             MaxSlots = maxSlots;
             boosts = new CarBoost[maxSlots];
+            rewarded = new bool[maxSlots];
         }
 
         public int MaxSlots { get; private set; }
@@ -45,9 +48,18 @@ namespace OpenCity.Management.CarManagement
         /// The boost goes into the first empty slot; a full storage or a boost already stored takes
         /// nothing.
         /// </summary>
-        public void AddBoost(CarBoost boost)
+        public void AddBoost(CarBoost boost, bool isRewarded = false)
         {
-            if (!IsFull && !ContainsBoost(boost)) boosts[Array.IndexOf(boosts, null)] = boost;
+            if (IsFull || ContainsBoost(boost)) return;
+            int slot = Array.IndexOf(boosts, null);
+            boosts[slot] = boost;
+            rewarded[slot] = isRewarded;
+        }
+
+        public bool IsRewarded(CarBoost boost)
+        {
+            int slot = Array.IndexOf(boosts, boost);
+            return slot >= 0 && rewarded[slot];
         }
 
         public void DeleteBoost(CarBoost boost)
@@ -63,8 +75,8 @@ namespace OpenCity.Management.CarManagement
 
         public void SaveToPlayerPrefs()
         {
-            // One entry a slot, empty for an empty slot.
-            PlayerPrefs.SetString(PrefsKey, string.Join(",", boosts.Select(b => b != null ? b.ID : "")));
+            // One entry a slot, empty for an empty slot; a boost from the ad is marked with a *.
+            PlayerPrefs.SetString(PrefsKey, string.Join(",", boosts.Select((b, i) => b != null ? b.ID + (rewarded[i] ? "*" : "") : "")));
             PlayerPrefs.Save();
         }
 
@@ -74,8 +86,10 @@ namespace OpenCity.Management.CarManagement
             string[] ids = PlayerPrefs.GetString(PrefsKey).Split(',');
             for (int slot = 0; slot < Math.Min(ids.Length, MaxSlots); slot++)
             {
-                CarBoost boost = database.Boosts.Find(b => b.ID == ids[slot]);
+                string id = ids[slot].TrimEnd('*');
+                CarBoost boost = database.Boosts.Find(b => b.ID == id);
                 if (boost != null && !ContainsBoost(boost)) boosts[slot] = boost;
+                rewarded[slot] = id != ids[slot];
             }
         }
     }

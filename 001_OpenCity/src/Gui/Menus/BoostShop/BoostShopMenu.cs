@@ -207,8 +207,8 @@ public class BoostShopMenu : Menu
 		// been bought into another slot, so the boost must be the one stored in this slot.
 		if ( boost == null || Manager<GarageManager>.Instance.BoostStorage.GetBoost( Array.IndexOf( BoostSlotDisplays, display ) ) != boost ) return;
 		// Refund must be decided before DeleteBoost, because the free check reads the current
-		// boost count.
-		if ( WasLastBoostFree == false )
+		// boost count. A boost from the ad cost nothing and is not refunded.
+		if ( Manager<GarageManager>.Instance.BoostStorage.IsRewarded( boost ) == false && WasLastBoostFree == false )
 		{
 			// Return money to player
 			CurrencyType currencyType = CarBoost.GetCurrencyType();
@@ -262,15 +262,15 @@ public class BoostShopMenu : Menu
 		}
 		if ( purchasableBoosts.Count == 0 ) return;
 		CarBoost boost = purchasableBoosts[ UnityEngine.Random.Range( 0, purchasableBoosts.Count ) ];
-		AddBoost( boost );
+		AddBoost( boost, true );
 		// Show reward message
 		BoostRewardedMessageBoxContent content = OpenCity.Gui.MessageBox.MessageBox.Show<BoostRewardedMessageBoxContent>( RewardedMessageBoxContent );
 		content.SetRewardedBoost( boost );
 	}
-	private void AddBoost(OpenCity.Gameplay.Boosts.CarBoost boost)
+	private void AddBoost(OpenCity.Gameplay.Boosts.CarBoost boost, bool isRewarded = false)
 	{
 		CarBoostStorage storage = Manager<GarageManager>.Instance.BoostStorage;
-		storage.AddBoost( boost );
+		storage.AddBoost( boost, isRewarded );
 		storage.SaveToPlayerPrefs();
 		// Refresh before searching so the slot display already holds the new boost.
 		Refresh();

@@ -26,11 +26,13 @@ namespace OpenCity.Gui.Menus.Shop
         public Sprite PlayerProfileBarSprite;
 
         private ShopProductBox[] productBoxes;
+        private Vector3 freeVCButtonScale;
 
         private void Awake()
         {
             ButtonBack.OnClicked += OnButtonBackClicked;
             ButtonFreeVC.OnClicked += OnButtonFreeVCClicked;
+            freeVCButtonScale = ButtonFreeVC.transform.localScale;
             
             CacheBoxes();
             for (int i = 0; i < productBoxes.Length; i++)
@@ -62,11 +64,11 @@ namespace OpenCity.Gui.Menus.Shop
             UpdateBoxes();
 
             // Pulsate free vc button.
-            Vector3 startingScale = ButtonFreeVC.transform.localScale;
+            Vector3 startingScale = freeVCButtonScale;
             Vector3 endScale = startingScale * 0.9f;
             // Pulsates with no end time; StopCoroutine is never called, so the coroutine runs
-            // until the object is disabled, and each enable starts a new one from the scale at
-            // that moment.
+            // until the object is disabled, and each enable starts a new one from the button's
+            // own scale, taken in Awake.
             StartCoroutine(MotionTools.Pulsate(1.2f, float.PositiveInfinity, delegate(float t)
             {
                 ButtonFreeVC.transform.localScale = Vector3.Lerp(startingScale, endScale, t);
