@@ -23,7 +23,7 @@ public class EndPositionMenu : Menu
 	private DerbyGameMode gameMode;
 	private void Awake()
 	{
-		ButtonNext.OnClicked += (GuiComponent GuiComponent) => Manager<MenuManager>.Instance.ActivateMenu<GeneralGameOverMenu>( true );
+		ButtonNext.OnClicked += (GuiComponent sender) => Manager<MenuManager>.Instance.ActivateMenu<GeneralGameOverMenu>( true );
 	}
 	public override void OnStacked()
 	{

@@ -65,8 +65,8 @@ namespace OpenCity.Gui.Menus
 
             // Equals rankingEntries.Count, so the loop starts at the first ranking that has no
             // entry yet.
-            var loop = rankings.Count - missingEntriesCount;
-            for (int i = loop; i < loop + missingEntriesCount; i++)
+            var firstMissingIndex = rankings.Count - missingEntriesCount;
+            for (int i = firstMissingIndex; i < firstMissingIndex + missingEntriesCount; i++)
             {
                 var ranking = rankings[i];
                 AddRanking(ranking.name);
@@ -97,13 +97,13 @@ namespace OpenCity.Gui.Menus
         {
             // The position comes from the current child count, so it assumes every child of
             // RankingsRoot is a ranking entry; spacing 2 with 3 children places the next one at 6.
-            var loop = RankingsRoot.transform.childCount;
+            var entryIndex = RankingsRoot.transform.childCount;
             var offset = RankingsRoot.childrenSpacing;
-            var entry = (TextMesh)Instantiate(RankingsEntryTemplate);
+            var entry = Instantiate(RankingsEntryTemplate);
 
             entry.transform.parent = RankingsRoot.transform;
             entry.transform.localScale = Vector3.one;
-            entry.transform.localPosition = offset * loop;
+            entry.transform.localPosition = offset * entryIndex;
             entry.text = name;
             entry.gameObject.SetActive(true);
             rankingEntries.Add(entry);

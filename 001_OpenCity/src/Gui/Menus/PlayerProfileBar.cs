@@ -50,7 +50,7 @@ namespace OpenCity.Gui.Menus
             // reached.
             if (!ShopManager.IsBillingEnabled)
             {
-                ButtonBuyCurrency.gameObject.SetActive(false); ;
+                ButtonBuyCurrency.gameObject.SetActive(false);
             }
 
             // The second currency is shown only in dual-currency mode.
@@ -90,9 +90,9 @@ namespace OpenCity.Gui.Menus
             TextMoney.text = newDollars.ToString();
         }
 
-        private void OnGearsChanged(int newGears)
+        private void OnVCChanged(int newVC)
         {
-            TextVC.text = newGears.ToString();
+            TextVC.text = newVC.ToString();
         }
 
         private void OnLeveledUp(int oldLevel, int newLevel)
@@ -103,7 +103,7 @@ namespace OpenCity.Gui.Menus
         private void BindEvents()
         {
             PlayerProfile.OnDollarsChanged += OnDollarsChanged;
-            PlayerProfile.OnVCChanged += OnGearsChanged;
+            PlayerProfile.OnVCChanged += OnVCChanged;
             PlayerProfile.OnLeveledUp += OnLeveledUp;
         }
 
@@ -117,7 +117,7 @@ namespace OpenCity.Gui.Menus
             }
 
             PlayerProfile.OnDollarsChanged -= OnDollarsChanged;
-            PlayerProfile.OnVCChanged -= OnGearsChanged;
+            PlayerProfile.OnVCChanged -= OnVCChanged;
             PlayerProfile.OnLeveledUp -= OnLeveledUp;
         }
 

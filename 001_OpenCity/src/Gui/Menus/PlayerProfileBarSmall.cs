@@ -86,9 +86,9 @@ namespace OpenCity.Gui.Menus
             TextCoins.text = newDollars.ToString();
         }
 
-        private void OnGearsChanged(int newGears)
+        private void OnVCChanged(int newVC)
         {
-            TextVC.text = newGears.ToString();
+            TextVC.text = newVC.ToString();
         }
 
         private void OnLeveledUp(int oldLevel, int newLevel)
@@ -99,7 +99,7 @@ namespace OpenCity.Gui.Menus
         private void BindEvents()
         {
             PlayerProfile.OnDollarsChanged += OnDollarsChanged;
-            PlayerProfile.OnVCChanged += OnGearsChanged;
+            PlayerProfile.OnVCChanged += OnVCChanged;
             PlayerProfile.OnLeveledUp += OnLeveledUp;
         }
 
@@ -113,7 +113,7 @@ namespace OpenCity.Gui.Menus
             }
 
             PlayerProfile.OnDollarsChanged -= OnDollarsChanged;
-            PlayerProfile.OnVCChanged -= OnGearsChanged;
+            PlayerProfile.OnVCChanged -= OnVCChanged;
             PlayerProfile.OnLeveledUp -= OnLeveledUp;
         }
 

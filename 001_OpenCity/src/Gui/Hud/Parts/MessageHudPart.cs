@@ -49,9 +49,9 @@ public class MessageHudPart : HudPart
 			StopCoroutine( routine );
 		}
 		SetAlpha( tm, 0.0f );
-		IEnumerator routine2 = UpdateAlpha( tm, fadeInTime, stayTime, fadeOutTime );
-		StartCoroutine( routine2 );
-		routinesByTextMesh[ tm ] = routine2;
+		IEnumerator newRoutine = UpdateAlpha( tm, fadeInTime, stayTime, fadeOutTime );
+		StartCoroutine( newRoutine );
+		routinesByTextMesh[ tm ] = newRoutine;
 	}
 	private IEnumerator UpdateAlpha(TextMesh tm, float fadeInTime, float stayTime, float fadeOutTime)
 	{
@@ -81,7 +81,6 @@ public class MessageHudPart : HudPart
 		// Only reached on natural completion; a stopped fade is replaced in the dictionary by
 		// StartAlphaChange instead.
 		routinesByTextMesh.Remove( tm );
-		yield break;
 	}
 	private void SetAlpha(TextMesh target, float alpha)
 	{

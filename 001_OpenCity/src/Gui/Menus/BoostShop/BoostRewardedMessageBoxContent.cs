@@ -23,7 +23,7 @@ public class BoostRewardedMessageBoxContent : MessageBoxContent
 		// Forwards the OK click through the base class's button event to whoever set OnOKClicked.
 		FireButtonEvent( OnOKClicked );
 	}
-	public void SetRewardedBoost(OpenCity.Gameplay.Boosts.CarBoost boost)
+	public void SetRewardedBoost(CarBoost boost)
 	{
 		BoostNameText.text = boost.Name;
 		BoostSpriteRenderer.sprite = boost.Icon;

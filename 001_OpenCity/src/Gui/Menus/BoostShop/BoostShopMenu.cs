@@ -62,8 +62,8 @@ public class BoostShopMenu : Menu
 	{
 		CreateBoostDisplays();
 		CreateBoostSlotDisplays();
-		ButtonBack.OnClicked += (GuiComponent GuiComponent) => Manager<MenuManager>.Instance.DeactivateMenu();
-		ButtonStart.OnClicked += (GuiComponent GuiComponent) => { StartMission(); };
+		ButtonBack.OnClicked += (GuiComponent sender) => Manager<MenuManager>.Instance.DeactivateMenu();
+		ButtonStart.OnClicked += (GuiComponent sender) => { StartMission(); };
 		ButtonFreeBoost.OnClicked += OnButtonFreeBoostClicked;
 	}
 	private FuseAd freeBoostAd
@@ -106,7 +106,7 @@ public class BoostShopMenu : Menu
 		for ( int i = 0; i < boosts.Count; i ++ )
 		{
 			CarBoost boost = boosts[ i ];
-			BoostDisplay display = (BoostDisplay) Instantiate( BoostDisplayPrefab );
+			BoostDisplay display = Instantiate( BoostDisplayPrefab );
 			display.transform.parent = BoostsRoot;
 			display.transform.localPosition = Vector3.zero;
 			display.transform.localRotation = Quaternion.identity;
@@ -124,7 +124,7 @@ public class BoostShopMenu : Menu
 		BoostSlotDisplays = new BoostSlotDisplay[ slotCount ];
 		for ( int i = 0; i < slotCount; i ++ )
 		{
-			BoostSlotDisplay slotDisplay = (BoostSlotDisplay) Instantiate( BoostSlotDisplayPrefab );
+			BoostSlotDisplay slotDisplay = Instantiate( BoostSlotDisplayPrefab );
 			slotDisplay.transform.parent = BoostSlotsRoot;
 			slotDisplay.transform.localPosition = Vector3.zero;
 			slotDisplay.transform.localRotation = Quaternion.identity;
@@ -133,7 +133,7 @@ public class BoostShopMenu : Menu
 			slotDisplay.SpriteRendererTitle.sprite = BoostDisplaySlotTitles[ i ];
 			// The lambda captures the loop-local slotDisplay, so each button deletes from its own
 			// slot.
-			slotDisplay.Button.OnClicked += (GuiComponent GuiComponent) => OnButtonDeleteClicked( slotDisplay );
+			slotDisplay.Button.OnClicked += (GuiComponent sender) => OnButtonDeleteClicked( slotDisplay );
 			BoostSlotDisplays[ i ] = slotDisplay;
 		}
 		CenterHorizontally( BoostSlotDisplays, SlotSpacing );
@@ -152,7 +152,7 @@ public class BoostShopMenu : Menu
 		for ( int i = 0; i < comps.Length; i ++ )
 		{
 			GuiComponent comp = comps[ i ];
-			float x = Mathf.Lerp( -halfWidth, halfWidth, ( (float) i ) / ( (float) ( count - 1 ) ) );
+			float x = Mathf.Lerp( -halfWidth, halfWidth, (float) i / ( count - 1 ) );
 			Vector3 pos = comp.transform.position;
 			pos.x += x;
 			comp.transform.position = pos;
@@ -267,7 +267,7 @@ public class BoostShopMenu : Menu
 		BoostRewardedMessageBoxContent content = OpenCity.Gui.MessageBox.MessageBox.Show<BoostRewardedMessageBoxContent>( RewardedMessageBoxContent );
 		content.SetRewardedBoost( boost );
 	}
-	private void AddBoost(OpenCity.Gameplay.Boosts.CarBoost boost, bool isRewarded = false)
+	private void AddBoost(CarBoost boost, bool isRewarded = false)
 	{
 		CarBoostStorage storage = Manager<GarageManager>.Instance.BoostStorage;
 		storage.AddBoost( boost, isRewarded );

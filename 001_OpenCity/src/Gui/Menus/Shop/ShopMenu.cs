@@ -146,9 +146,9 @@ namespace OpenCity.Gui.Menus.Shop
             Manager<MenuManager>.Instance.DeactivateMenu();
         }
 
-        private void OnButtonBuyClicked(ShopProductBox ShopProductBox)
+        private void OnButtonBuyClicked(ShopProductBox productBox)
         {
-            ShopProductBox.VirtualProduct.Buy();
+            productBox.VirtualProduct.Buy();
         }
 
         private void RefreshFreeVCButton()

@@ -9,7 +9,7 @@ namespace OpenCity.Gui.Menus.Shop
 {
     public class ShopProductBox : MonoBehaviour
     {
-        public delegate void BuyEventHandler(ShopProductBox ShopProductBox);
+        public delegate void BuyEventHandler(ShopProductBox productBox);
 
         public SpriteRenderer SpriteRendererBackground;
         public SpriteRenderer SpriteRendererTitle;
@@ -36,7 +36,7 @@ namespace OpenCity.Gui.Menus.Shop
 
         private void Awake()
         {
-            ButtonBuy.OnClicked += delegate(GuiComponent GuiComponent)
+            ButtonBuy.OnClicked += delegate(GuiComponent sender)
             {
                 if (OnBuyClicked != null)
                 {
@@ -54,7 +54,7 @@ namespace OpenCity.Gui.Menus.Shop
         public void SetVirtualProduct(VirtualProduct virtualProduct)
         {
             // Set new virtual product.
-            VirtualProduct instance = Instantiate(virtualProduct) as VirtualProduct;
+            VirtualProduct instance = Instantiate(virtualProduct);
             Transform transform = instance.transform;
             transform.parent = ContentRoot;
             // Keeps the prefab's own local offset, but resets scale and rotation to match the box.

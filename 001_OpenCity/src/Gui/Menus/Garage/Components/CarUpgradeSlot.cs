@@ -104,7 +104,7 @@ namespace OpenCity.Gui.Menus.Garage.Components
         {
             DestroyEquippedIndicator();
 
-            equippedIndicator = (GameObject) Instantiate(prefab);
+            equippedIndicator = Instantiate(prefab);
             var tr = equippedIndicator.transform;
             // Parenting to the slot and resetting the local transform lays the indicator over the
             // icon.
@@ -139,7 +139,7 @@ namespace OpenCity.Gui.Menus.Garage.Components
             // Selection highlight
             if (isSelected && selectionHighlight == null)
             {
-                selectionHighlight = (GameObject) Instantiate(UpgradeSelector.SelectionHighlightPrefab);
+                selectionHighlight = Instantiate(UpgradeSelector.SelectionHighlightPrefab);
                 var tr = selectionHighlight.transform;
                 tr.parent = Transform;
                 tr.localPosition = Vector3.zero;
